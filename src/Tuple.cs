@@ -1,0 +1,23 @@
+public class Tuple<T1, T2>
+{
+	public T1 First { get; private set; }
+	public T2 Second { get; private set; }
+
+	/// <summary>
+	/// Internal, so outside code creates tuples with Tuple.New, which infers the type arguments.
+	/// </summary>
+	internal Tuple(T1 first, T2 second)
+	{
+		First = first;
+		Second = second;
+	}
+}
+
+public static class Tuple
+{
+	public static Tuple<T1, T2> New<T1, T2>(T1 first, T2	second)
+	{
+		var retVal = new Tuple<T1, T2>(first, second);
+		return retVal;
+	}
+}
