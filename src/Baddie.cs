@@ -9,8 +9,8 @@ public class Baddie : MonoBehaviour, IVillainBrain {
 
 	#region IVillainBrain implementation
 
-	public void PatternStep(int stepIndex, out VillainArmPose rightArmPose, out VillainArmPose leftArmPose,
-	                        out RPS rightHandRps, out RPS leftHandRps) {
+	public void PatternStep(int stepIndex, ref VillainArmPose rightArmPose, ref VillainArmPose leftArmPose,
+	                        ref RPS rightHandRps, ref RPS leftHandRps) {
 		// Over a 4-step pattern, the right arm is Up on steps 0 and 1 and Forward on steps 2 and
 		// 3.
 		if(stepIndex < 2) {

@@ -115,8 +115,8 @@ public class Villain : MonoBehaviour, IRhythmHandler {
 		RPS rightHandRPS = RPS.Rock;
 		RPS leftHandRPS = RPS.Rock;
 		if(_brain != null) {
-			_brain.PatternStep(_patternStepIndex, out newRightArmPose, out newLeftArmPose,
-			                                       out rightHandRPS, out leftHandRPS);
+			_brain.PatternStep(_patternStepIndex, ref newRightArmPose, ref newLeftArmPose,
+			                                       ref rightHandRPS, ref leftHandRPS);
 		}
 
 		// A hand engages only while Forward, and only if its sign changed, it just moved Forward,
