@@ -128,9 +128,8 @@ public class Hero : MonoBehaviour
 		Body.SetActive(false);
 		Running.SetActive(true);
 		Running.GetComponent<RhythmSpriteAnimator>().Play("running");
-		// Uses the cached field, so Vitals must have been read at least once before; the hero
-		// returns to full health for each new stage.
-		_vitals.Regenerate(_vitals.MaxHealth);
+		// The hero returns to full health for each new stage.
+		Vitals.Regenerate(Vitals.MaxHealth);
 
 	}
 

@@ -3,12 +3,11 @@ using UnityEngine;
 public static class MathExtensions
 {	
 	/// <summary>
-	/// Each component is truncated toward zero by the int cast, so (1.7, -1.7, 2.5) becomes (1, -1,
-	/// 2).
+	/// Each component is rounded with Mathf.RoundToInt, so (1.7, -1.7, 2.5) becomes (2, -2, 2).
 	/// </summary>
 	public static Vector3 RoundToInt(this Vector3 vector3)
 	{
-		return new Vector3((int)vector3.x, (int)vector3.y, (int)vector3.z);
+		return new Vector3(Mathf.RoundToInt(vector3.x), Mathf.RoundToInt(vector3.y), Mathf.RoundToInt(vector3.z));
 	}
 	
 	public static Vector3 ToVector3(this Vector2 vector2)

@@ -126,6 +126,9 @@ public class Villain : MonoBehaviour, IRhythmHandler {
 			(RightHand.RPS != rightHandRPS || newRightArmPose != _rightArmPose || RightHand.IsEngaged);
 		LeftHand.IsEngaged = newLeftArmPose == VillainArmPose.Forward &&
 			(LeftHand.RPS != leftHandRPS || newLeftArmPose != _leftArmPose || LeftHand.IsEngaged);
+		if(GetEngagedHand() != null) {
+			PlayAttackSound();
+		}
 
 		if(_rightArmPose != newRightArmPose) {
 			// The clip name is the lowercase first letters of the old and new pose names, so Down

@@ -68,7 +68,7 @@ namespace Staple
         /// </summary>
         public void StopAll()
         {
-            for (int i = 0; i < runningCoroutines.Count; i++)
+            for (int i = runningCoroutines.Count - 1; i >= 0; i--)
             {
                 Stop(runningCoroutines[i]);
             }
