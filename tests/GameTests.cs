@@ -70,6 +70,7 @@ public class GameTests
 	public void TheMenuIsShownAtTheStart()
 	{
 		Run(1f);
+		Tap("Rock");
 		Assert.Contains("MainMenu: shown", _screen.ToString());
 		Assert.False(Campaign.Started);
 		Assert.True(Hero.Instance == null);

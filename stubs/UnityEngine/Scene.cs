@@ -327,7 +327,7 @@ namespace UnityEngine
 				foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
-					if (!serialized || (field.Attributes & FieldAttributes.NotSerialized) != 0 || field.IsInitOnly || typeof(Delegate).IsAssignableFrom(field.FieldType)) continue;
+					if (!serialized || field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsInitOnly || typeof(Delegate).IsAssignableFrom(field.FieldType)) continue;
 					field.SetValue(to, Remap(field.GetValue(from), map));
 				}
 			}
