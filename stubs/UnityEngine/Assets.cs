@@ -45,7 +45,6 @@ namespace UnityEngine
 		}
 
 		public void SetColor(string name, Color value) { _colors[name] = value; }
-		public float GetFloat(string name) { float value; return _floats.TryGetValue(name, out value) ? value : 0f; }
 		public void SetFloat(string name, float value) { _floats[name] = value; }
 	}
 }
