@@ -7,6 +7,7 @@ public class VillainName : MonoBehaviour {
 	private Text _text;
 	private Vector3 _originalPos;
 	private Vector3 _originalScale;
+	private bool _named;
 	
 	void Awake() {
 		_text = GetComponent<Text>();
@@ -18,6 +19,13 @@ public class VillainName : MonoBehaviour {
 	/// Sequence: wait 1.5s, scale in over 0.4s, hold 2s, rise 105 units over 0.4s, then reset.
 	/// </summary>
 	public void ShowVillainName(Villain villain) {
+		if (_named) {
+			// Ends the previous call's sequence and its running step, so that its reset cannot clear this name.
+			this.StopAllRoutines();
+			transform.localPosition = _originalPos;
+			transform.localScale = Vector3.zero;
+		}
+		_named = true;
 		_text.text = villain.Nickname;
 
 		RoutineSequence<Transform> sequence = new RoutineSequence<Transform>(transform);

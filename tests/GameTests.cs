@@ -180,6 +180,19 @@ public class GameTests
 	}
 
 	[Fact]
+	public void AVillainNamedSoonAfterAnotherStaysNamed()
+	{
+		StartRun();
+		var villainName = HUD.Instance.VillainName;
+		villainName.ShowVillainName(Resources.Load<Villain>("Villains/Baddie"));
+		Run(2.5f);
+		Assert.Equal("Bad Baddie", Text("VillainName"));
+		Assert.Equal(Vector3.one, villainName.transform.localScale);
+		Assert.Equal(new Vector3(0, 150, 0), villainName.transform.localPosition);
+		Assert.Contains("VillainName: shown \"Bad Baddie\"", _screen.ToString());
+	}
+
+	[Fact]
 	public void BeatingTheLastVillainIsAVictoryThenTheMenu()
 	{
 		StartRun();
