@@ -158,6 +158,14 @@ public class LibraryTests
 		stopped.Stop();
 		Run(10);
 		Assert.Equal(new[] { "x" }, log);
+
+		var counts = new int[1];
+		var counting = new RoutineSequence(b, Count(counts, 0));
+		counting.Start();
+		Run(1);
+		counting.Stop();
+		Run(3);
+		Assert.Equal(2, counts[0]);
 	}
 
 	[Fact]

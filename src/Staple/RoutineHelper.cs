@@ -13,6 +13,8 @@ namespace Staple
         /// Only enumerators started through Run are listed, and Stop ignores any others.
         /// </summary>
         private List<IEnumerator> runningCoroutines = new List<IEnumerator>();
+        // The steps of each sequence started through Run, so that stopping the sequence also stops its step.
+        private Dictionary<IEnumerator, IEnumerator[]> sequenceSteps = new Dictionary<IEnumerator, IEnumerator[]>();
 
         /// <summary>
         /// Runs an IEnumerator on this component as a Coroutine
@@ -33,6 +35,13 @@ namespace Staple
 
             StopCoroutine(routine);
             runningCoroutines.Remove(routine);
+            IEnumerator[] steps;
+            if (sequenceSteps.TryGetValue(routine, out steps))
+            {
+                sequenceSteps.Remove(routine);
+                foreach (IEnumerator step in steps)
+                    Stop(step);
+            }
         }
 
         //Wrapper for an IEnumerator that allows it to be executed as a Coroutine
@@ -43,11 +52,13 @@ namespace Staple
             // it runs.
             yield return StartCoroutine(routine);
             runningCoroutines.Remove(routine);
+            sequenceSteps.Remove(routine);
         }
 
         public Tuple<Coroutine, IEnumerator> Run(params IEnumerator[] sequence)
         {
             IEnumerator coroutine = WrapSequence(sequence);
+            sequenceSteps[coroutine] = sequence;
             // The sequence enumerator is returned so that Stop can target the whole sequence.
             return Tuple.New(StartCoroutine(Wrap(coroutine)), coroutine);   
         }
