@@ -221,7 +221,7 @@ public static class GameObjectExtensions
 	public static bool IsInLayerMask(this GameObject obj, LayerMask layerMask)
 	{
 		int objectLayerMask = (1 << obj.layer);
-		if ((layerMask.value & objectLayerMask) > 0)  // Extra round brackets required!
+		if ((layerMask.value & objectLayerMask) != 0)  // Extra round brackets required!
 		{
 			return true;
 		}
