@@ -286,8 +286,7 @@ public static class MathExtensions
 
     public static Color Alpha(this Color color, float alpha)
     {
-        Color newColor = color;
-        newColor.a = alpha;
-        return newColor;
+        color.a = alpha;
+        return color;
     }
 }

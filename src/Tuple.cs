@@ -15,9 +15,8 @@ public class Tuple<T1, T2>
 
 public static class Tuple
 {
-	public static Tuple<T1, T2> New<T1, T2>(T1 first, T2	second)
+	public static Tuple<T1, T2> New<T1, T2>(T1 first, T2 second)
 	{
-		var retVal = new Tuple<T1, T2>(first, second);
-		return retVal;
+		return new Tuple<T1, T2>(first, second);
 	}
 }

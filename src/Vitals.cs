@@ -66,7 +66,7 @@ public class Vitals : MonoBehaviour
             {
                 AudioSource.PlayClipAtPoint(DeathSound, Vector3.zero);
             }
-            var effect = Instantiate(_deathEffect, transform.position, Quaternion.identity) as GameObject;
+            var effect = Instantiate(_deathEffect, transform.position, Quaternion.identity);
             effect.transform.position += new Vector3(0,_bulletOriginY,-5);
             effect.DestroyAfter(1.5f);
         }
@@ -132,7 +132,7 @@ public class Vitals : MonoBehaviour
     {
         // Lower health picks later clips. With MaxHealth 3 and three clips, health 2, 1 and 0 pick
         // clips 0, 1 and 2.
-        var pitchIndex = DamageSounds.Length - 1 - (int)((int)Health * (1/(float)MaxHealth) * DamageSounds.Length);
+        var pitchIndex = DamageSounds.Length - 1 - (int)(health * (1/(float)MaxHealth) * DamageSounds.Length);
         AudioSource.PlayClipAtPoint(DamageSounds[pitchIndex], Vector3.zero);
     }
 }
