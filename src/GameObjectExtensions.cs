@@ -147,10 +147,10 @@ public static class GameObjectExtensions
 		
 		// Only the first Collider2D on the owner is ignored; any other colliders on it can still
 		// touch the trigger.
-		var go = gameObject.GetComponent<Collider2D>();
-		if (go != null)
+		var ownerCollider = gameObject.GetComponent<Collider2D>();
+		if (ownerCollider != null)
 		{
-			Physics2D.IgnoreCollision(collider, go, true);
+			Physics2D.IgnoreCollision(collider, ownerCollider, true);
 		}
 		
 		return triggerHelper;
@@ -189,12 +189,12 @@ public static class GameObjectExtensions
 			rb2d.isKinematic = true;
 		}
 		var triggerHelper = triggerObject.AddComponent<T>();
-		var c = CreateCircle2DTrigger(triggerObject, center, radius);
+		var collider = CreateCircle2DTrigger(triggerObject, center, radius);
 		
-		var go = gameObject.GetComponent<Collider2D>();
-		if (go != null)
+		var ownerCollider = gameObject.GetComponent<Collider2D>();
+		if (ownerCollider != null)
 		{
-			Physics2D.IgnoreCollision(c, go, true);
+			Physics2D.IgnoreCollision(collider, ownerCollider, true);
 		}
 		
 		return triggerHelper;

@@ -48,23 +48,23 @@ public static class MathExtensions
         // 0).
         Vector2 normalizedVec2 = vector2;
 
-        Vector2 tempVec2 = vector2.normalized;
-        if(Mathf.Abs(tempVec2.x) < 0.4f)
+        Vector2 unitDirection = vector2.normalized;
+        if(Mathf.Abs(unitDirection.x) < 0.4f)
         {
             normalizedVec2.x = 0;
         }
         else
         {
-            normalizedVec2.x = Mathf.Sign(tempVec2.x);
+            normalizedVec2.x = Mathf.Sign(unitDirection.x);
         }
 
-        if(Mathf.Abs(tempVec2.y) < 0.4f)
+        if(Mathf.Abs(unitDirection.y) < 0.4f)
         {
             normalizedVec2.y = 0;
         }
         else
         {
-            normalizedVec2.y = Mathf.Sign(tempVec2.y);
+            normalizedVec2.y = Mathf.Sign(unitDirection.y);
         }
 
         // Diagonals would have length 1.41, so they are scaled back to unit length: (1, 1) becomes

@@ -69,14 +69,14 @@ public static class MonoBehaviourExtensions
 
 
 
-    public static T GetOrAddComponent<T>(this Component child) where T : Component
+    public static T GetOrAddComponent<T>(this Component component) where T : Component
     {
 
-        T result = child.GetComponent<T>();
+        T result = component.GetComponent<T>();
         // Unity's == null also treats destroyed components as missing.
         if (result == null)
         {
-            result = child.gameObject.AddComponent<T>();
+            result = component.gameObject.AddComponent<T>();
         }
         return result;
     }

@@ -89,13 +89,13 @@ public class Vitals : MonoBehaviour
 
         if (_bulletEffect != null)
         {
-            var ctx = Instantiate(_bulletEffect);
-            ctx.transform.position = transform.position;
-            ctx.transform.localPosition += Vector3.up * _bulletOriginY;
+            var bullet = Instantiate(_bulletEffect);
+            bullet.transform.position = transform.position;
+            bullet.transform.localPosition += Vector3.up * _bulletOriginY;
 
             if(_isHero)
             {
-                ctx.DirectTowardsHero();
+                bullet.DirectTowardsHero();
             }
         }
 

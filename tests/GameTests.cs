@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The game's jobs, played through the scene that the start builds, one fixed frame at a time.
+/// The game, played through the scene that the start builds, one fixed frame at a time.
 /// </summary>
 public class GameTests
 {
